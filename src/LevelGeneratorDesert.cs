@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class LevelGeneratorDesert : LevelGeneratorBase 
+{
+	public float height;
+	
+	public float freqBase;
+	public float freqInc;
+	public int seedBase;
+	public int seedInc;
+	public float weightBase;
+	public float weightInc;
+	
+	protected float freq;
+	protected int seed;
+	protected float weight;
+	
+	protected override void InitGeneratorProperties()
+	{
+		freq = freqBase - level * freqInc;
+		seed = seedBase + level * seedInc;
+		weight = Mathf.Clamp(weightBase - level * weightInc, 0f, 1f);
+	}
+	
+	protected override LayerModuleBase InitGeneratorOutput()
+	{
+		LayerModuleBase perlin = new PerlinLayer(0, length, freq, seed, height, 0, true);
+		LayerModuleBase weightedPerlin = new LayerWeight(perlin, weight, 1f);
+		
+		return weightedPerlin;
+	}
+}
