@@ -24,6 +24,10 @@ public class AdMobManager
 	
 	public static void ShowBannerAd(TextAnchor anchor, GADBannerSize size)
 	{		
+		if (GameManager.productRemoveAdsPurchased)
+		{
+			return;
+		}
 		if (bannerAd == null)
 		{
 			bannerAd = SA_Singleton<AndroidAdMobController>.instance.CreateAdBanner(anchor, size);

@@ -6,13 +6,13 @@ using UnionAssets.FLE;
 public static class IAPManager {
 
     static readonly Dictionary<string, string> skuMappings = new Dictionary<string, string> {
-        { "com.solralia.offroadracing.durable.remove_ads", "DurableRemoveAds" },
-        { "com.solralia.offroadracing.durable.starter_pack", "DurableStarterPack" },
-        { "com.solralia.offroadracing.durable.double_coins", "DurableDoubleCoins" },
-        { "com.solralia.offroadracing.consumable.coin_pack_s", "CoinPackS" },
-        { "com.solralia.offroadracing.consumable.coin_pack_m", "CoinPackM" },
-        { "com.solralia.offroadracing.consumable.coin_pack_l", "CoinPackL" },
-        { "com.solralia.offroadracing.consumable.coin_pack_xl", "CoinPackXL" }
+        { "com.obumogames.offroadracing.durable.remove_ads", "DurableRemoveAds" },
+        { "com.obumogames.offroadracing.durable.starter_pack", "DurableStarterPack" },
+        { "com.obumogames.offroadracing.durable.double_coins", "DurableDoubleCoins" },
+        { "com.obumogames.offroadracing.consumable.coin_pack_s", "CoinPackS" },
+        { "com.obumogames.offroadracing.consumable.coin_pack_m", "CoinPackM" },
+        { "com.obumogames.offroadracing.consumable.coin_pack_l", "CoinPackL" },
+        { "com.obumogames.offroadracing.consumable.coin_pack_xl", "CoinPackXL" }
     };
 
     public static event Action<string> OnPurchaseCompleted;
@@ -157,7 +157,7 @@ public static class IAPManager {
             }
             
             if (AndroidInAppPurchaseManager.instance.inventory.IsProductPurchased(product.googlePlaySKU)) {
-                if (product.type == PurchasableProduct.Type.Consumable) {
+                if (product.type == ProductType.Consumable) {
                     // Consume consumables still left unconsumed
                     ConsumeProduct(product.googlePlaySKU);
                 }

@@ -92,7 +92,7 @@ public class Level : MonoBehaviour
         edgeCollider.sharedMaterial = levelConfig.physicsMaterial;
 
         //Generate terrain
-        if (GameManager.gameMode == GameMode.Tournament)
+        if (GameManager.gameMode == GameMode.Campaign)
         {
             //Setup points
             GameObject generatorGO = Resources.Load(string.Format("LevelGenerators/LevelGenerator{0}", config)) as GameObject;
@@ -245,7 +245,7 @@ public class Level : MonoBehaviour
         int reward = 0;
         int stars = 0;
 
-        if (GameManager.gameMode == GameMode.Tournament)
+        if (GameManager.gameMode == GameMode.Campaign)
         {
             string key = GameManager.levelType.ToString() + GameManager.levelNumber;
             LevelData currentLevelData = GameManager.levels[key];
@@ -429,7 +429,7 @@ public class Level : MonoBehaviour
         GA.API.Design.NewEvent(string.Format("LevelStats:Completed:GameMode:{0}", GameManager.gameMode));
         GA.API.Design.NewEvent(string.Format("LevelStats:Completed:Vehicle:{0}", GameManager.vehicleType.ToString()));
 
-        if (GameManager.gameMode == GameMode.Tournament)
+        if (GameManager.gameMode == GameMode.Campaign)
         {
             string key = GameManager.levelType.ToString() + GameManager.levelNumber;
             GA.API.Design.NewEvent(string.Format("LevelStats:Completed:Level:{0}", key));
@@ -484,7 +484,7 @@ public class Level : MonoBehaviour
         GA.API.Design.NewEvent(string.Format("LevelStats:Failed:GameMode:{0}", GameManager.gameMode));
         GA.API.Design.NewEvent(string.Format("LevelStats:Failed:Vehicle:{0}", GameManager.vehicleType.ToString()));
 
-        if (GameManager.gameMode == GameMode.Tournament)
+        if (GameManager.gameMode == GameMode.Campaign)
         {
             string key = GameManager.levelType.ToString() + GameManager.levelNumber;
             GA.API.Design.NewEvent(string.Format("LevelStats:Failed:Level:{0}", key));

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 public class WindowPausedFailed : NavigationElement
 {
     public Level level;
-    public UIButtonSprite buttonResume;
+    public UIButtonSpriteText buttonResume;
     public UILabel textTitle;
 
     private bool pauseMode;
@@ -65,7 +65,7 @@ public class WindowPlaying : NavigationElement
     public UILabel textLevel;
     public UILabel textBigAir;
     public UILabel textFlip;
-    public UIButtonSprite buttonPause;
+    public UIButtonSpriteText buttonPause;
 
     public static readonly string Tag = "WindowPlaying";
 
@@ -83,7 +83,7 @@ public class WindowPlaying : NavigationElement
             buttonPause.isEnabled = true;
         }
 
-        if (GameManager.gameMode == GameMode.Level)
+        if (GameManager.gameMode == GameMode.Campaign)
         {
             string levelKey = GameManager.levelType.ToString() + GameManager.levelNumber;
             textLevel.text = GameManager.levels[levelKey].displayName;

@@ -3,7 +3,7 @@ using UnityEngine;
 public class WindowCompleted : NavigationElement {
 	public static readonly string Tag = "WindowCompleted";
 
-	public UIButtonSprite buttonNext;
+	public UIButtonSpriteText buttonNext;
 	public UILabel textTime;
 	public UILabel textCoins;
 	public GameObject[] placeholderObjects;

@@ -1,0 +1,4 @@
+public class LevelPackData {
+    public string displayName;
+    public string description;
+}

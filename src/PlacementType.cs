@@ -1,0 +1,6 @@
+public enum PlacementType
+{
+    Surface,
+    Underground,
+    BetweenHills
+}

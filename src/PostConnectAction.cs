@@ -1,0 +1,6 @@
+public enum PostConnectAction
+{
+    LoadAchievements,
+    ShowLeaderboards,
+    ShowAchievements
+}

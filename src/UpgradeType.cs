@@ -1,0 +1,7 @@
+public enum UpgradeType
+{
+    Engine,
+    Suspension,
+    Tires,
+    Control
+}

@@ -1,0 +1,5 @@
+public enum ValidationResultType
+{
+    Success,
+    Error
+}

@@ -1,0 +1,9 @@
+public enum VehicleType
+{
+    Pickup,
+    SantaScooter,
+    Police,
+    Jeep,
+    Armored,
+    Racer
+}
