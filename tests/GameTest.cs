@@ -20,6 +20,7 @@ public abstract class GameTest : IDisposable
         GameManager.dailyBonus = 1;
         EngineHost.HoldAxis("Horizontal", 0);
         AndroidInAppPurchaseManager.instance.answerPaid = false;
+        EngineHost.quitRequested = false;
         Console.SetOut(output);
         if (started)
         {

@@ -3,7 +3,7 @@
 //   Prefab(go[, path])          takes an object tree out of the scene (nothing runs on it); with a path, Resources.Load finds it
 //   Frame(step)                 runs one frame: Start, Update, coroutines, LateUpdate, end of frame, then a pending level load
 //   PressKey(key), HoldAxis(axis, value)   the user's input (Input.GetKeyDown for the next frame, Input.GetAxis from now)
-//   quitRequested               set by Application.Quit
+//   quitRequested               set by Application.Quit (the host may clear it)
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,7 +24,7 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly Dictionary<Type, Dictionary<string, MethodInfo>> methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 
-        public static bool quitRequested { get; internal set; }
+        public static bool quitRequested;
 
         public static void RegisterScene(string name, Action build)
         {
