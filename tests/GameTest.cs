@@ -1,5 +1,10 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -12,6 +17,7 @@ public abstract class GameTest : IDisposable
     static bool started;
     readonly TextWriter console = Console.Out;
     protected readonly StringWriter output = new StringWriter();
+    HttpListener server;
 
     protected GameTest()
     {
@@ -40,6 +46,10 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         Console.SetOut(console);
+        if (server != null)
+        {
+            server.Close();
+        }
     }
 
     protected void Run(params string[] commands)
@@ -71,5 +81,57 @@ public abstract class GameTest : IDisposable
     protected void ReachFlag()
     {
         Run("move VehiclePickup(Clone) 1000 60", "send Flag OnTriggerEnter2D VehiclePickup(Clone)", "frames 100");
+    }
+
+    // Both wheels leave the ground, or touch it again.
+    protected void Air(bool inAir)
+    {
+        string message = inAir ? "OnCollisionExit2D" : "OnCollisionEnter2D";
+        Run("send WheelBack " + message + " Level", "send WheelFront " + message + " Level");
+    }
+
+    // The screen's line for an object, trimmed.
+    protected string Line(string name)
+    {
+        foreach (string line in Screen.Split('\n'))
+        {
+            if (line.Trim().StartsWith(name + ":"))
+            {
+                return line.Trim();
+            }
+        }
+        return null;
+    }
+
+    // A port on this machine that nothing listens on.
+    protected static int FreePort()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
+    }
+
+    // The promo-code server's integrity hash of an answer.
+    protected static string Hash(string content, string secretKey)
+    {
+        return Convert.ToBase64String(SHA1.Create().ComputeHash(Encoding.UTF8.GetBytes(content + secretKey)));
+    }
+
+    // Answers the next request to the port with the text.
+    protected void ServeOnce(int port, string answer)
+    {
+        server = new HttpListener();
+        server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        server.Start();
+        HttpListener listener = server;
+        ThreadPool.QueueUserWorkItem(delegate
+        {
+            HttpListenerContext context = listener.GetContext();
+            byte[] body = Encoding.UTF8.GetBytes(answer);
+            context.Response.OutputStream.Write(body, 0, body.Length);
+            context.Response.Close();
+        });
     }
 }

@@ -3,8 +3,6 @@ public static class AdBuddizBinding
 {
     public enum ABLogLevel
     {
-        Info,
-        Error,
         Silent
     }
 

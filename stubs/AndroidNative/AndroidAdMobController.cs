@@ -4,11 +4,7 @@ using UnityEngine;
 
 public enum GADBannerSize
 {
-    BANNER,
-    SMART_BANNER,
-    FULL_BANNER,
-    LEADERBOARD,
-    MEDIUM_RECTANGLE
+    BANNER
 }
 
 public class AndroidAdMobController : SA_Singleton<AndroidAdMobController>
