@@ -51,25 +51,6 @@ namespace UnityEngine
             return Clone(original, true, position, rotation);
         }
 
-        public static void Destroy(Object obj)
-        {
-            GameObject go = obj as GameObject;
-            if (go != null)
-            {
-                if (go.transform.parent != null)
-                {
-                    go.transform.parent.children.Remove(go.transform);
-                }
-                go.MarkDestroyed();
-            }
-            else if (obj is Component)
-            {
-                ((Component)obj).gameObject.components.Remove((Component)obj);
-                obj.destroyed = true;
-            }
-            EngineHost.Sync();
-        }
-
         public static T[] FindObjectsOfType<T>() where T : Component
         {
             List<T> found = new List<T>();
@@ -419,10 +400,7 @@ namespace UnityEngine
         public Collider collider { get { return GetComponent<Collider>(); } }
 
         public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T GetComponentInChildren<T>() where T : Component { return gameObject.GetComponentInChildren<T>(); }
-
-        public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -457,11 +435,6 @@ namespace UnityEngine
             return EngineHost.StartCoroutine(this, routine, null);
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine(methodName, null);
-        }
-
         public Coroutine StartCoroutine(string methodName, object value)
         {
             MethodInfo method = EngineHost.FindMethod(GetType(), methodName);
@@ -473,11 +446,6 @@ namespace UnityEngine
         public void StopCoroutine(string methodName)
         {
             EngineHost.StopCoroutines(this, methodName);
-        }
-
-        public void StopAllCoroutines()
-        {
-            EngineHost.StopCoroutines(this, null);
         }
     }
 
@@ -558,8 +526,6 @@ namespace UnityEngine
         }
 
         public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int index) { return children[index]; }
 
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
     }

@@ -8,7 +8,6 @@ namespace UnityEngine
     public class PhysicsMaterial2D : Object
     {
         public float friction = 0.4f;
-        public float bounciness;
     }
 
     public class Rigidbody2D : Component
@@ -56,12 +55,10 @@ namespace UnityEngine
 
     public class CircleCollider2D : Collider2D
     {
-        public float radius = 0.5f;
     }
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = new Vector2(1, 1);
     }
 
     public struct JointSuspension2D
@@ -108,7 +105,6 @@ namespace UnityEngine
         }
 
         public GameObject gameObject { get; private set; }
-        public Collider2D collider { get { return gameObject.GetComponent<Collider2D>(); } }
     }
 
     public struct RaycastHit2D

@@ -136,10 +136,8 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
         public void SetBool(int id, bool value) { parameters[id] = value; }
-        public bool GetBool(string name) { return GetBool(StringToHash(name)); }
         public bool GetBool(int id) { object v; return parameters.TryGetValue(id, out v) && (bool)v; }
         public void SetFloat(string name, float value) { parameters[StringToHash(name)] = value; }
-        public float GetFloat(string name) { object v; return parameters.TryGetValue(StringToHash(name), out v) ? (float)v : 0f; }
 
         public bool IsInTransition(int layerIndex) { return false; }
 

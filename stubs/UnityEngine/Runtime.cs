@@ -23,14 +23,8 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
-        Return = 13,
         Escape = 27,
-        Space = 32,
-        P = 112,
-        UpArrow = 273,
-        DownArrow = 274,
-        RightArrow = 275,
-        LeftArrow = 276
+        P = 112
     }
 
     public struct Touch
