@@ -14,9 +14,16 @@ public static class Program
             {
                 Console.WriteLine("> " + line);
             }
-            if (!Host.Run(line))
+            try
             {
-                break;
+                if (!Host.Run(line))
+                {
+                    break;
+                }
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("error: " + e.Message);
             }
         }
     }

@@ -171,7 +171,7 @@ namespace UnityEngine
 
         static void CallAll(string message)
         {
-            for (int i = 0, count = behaviours.Count; i < count && i < behaviours.Count; i++)
+            for (int i = 0, count = behaviours.Count; i < count; i++)
             {
                 MonoBehaviour mb = behaviours[i];
                 if (mb.live && mb.started && !mb.destroyed)
