@@ -25,10 +25,6 @@ public class TerrainEditor2D : MonoBehaviour
 
     public Vector3[] GetVertsPos()
     {
-        if (verts == null)
-        {
-            verts = BuildVerts(new float[] { 0f, 0f });
-        }
         return (Vector3[])verts.Clone();
     }
 
