@@ -78,6 +78,7 @@ public static class GameScene
         window.textCoins = SceneKit.NguiLabel(t, "TextCoins", string.Empty);
         window.textLevel = SceneKit.NguiLabel(t, "TextLevel", string.Empty);
         window.buttonPause = SceneKit.SpriteButton(t, "ButtonPause", "II");
+        Host.Wire(window.buttonPause.gameObject, "WindowPlaying OnPauseClick");
         return window;
     }
 
@@ -87,6 +88,7 @@ public static class GameScene
         window.level = level;
         window.textTitle = SceneKit.NguiLabel(window.transform, "TextTitle", string.Empty);
         window.buttonResume = SceneKit.SpriteButton(window.transform, "ButtonResume", "RESUME");
+        Host.Wire(window.buttonResume.gameObject, "WindowPausedFailed OnResumeClick");
         return window;
     }
 
@@ -108,6 +110,7 @@ public static class GameScene
             window.placeholderObjects[i] = SceneKit.NguiLabel(stars, "NoStar" + (i + 1), "-").gameObject;
         }
         window.buttonNext = SceneKit.SpriteButton(t, "ButtonNext", "NEXT");
+        Host.Wire(window.buttonNext.gameObject, "WindowCompleted OnNextClick");
         return window;
     }
 

@@ -11,6 +11,9 @@ public static class Host
 {
     public const float FrameStep = 1f / 30f;
 
+    // The button each tap ("object method [arg]") goes through, as the scenes wire them.
+    static readonly Dictionary<string, GameObject> buttons = new Dictionary<string, GameObject>();
+
     public static void Start()
     {
         EngineHost.RegisterScene("Menu", MenuScene.Build);
@@ -30,7 +33,7 @@ public static class Host
         switch (words[0])
         {
         case "click":
-            Click(words[1], words[2], words.Length > 3 ? Parse(words[3]) : null);
+            Click(words[1], words[2], words.Length > 3 ? words[3] : null);
             break;
         case "key":
             EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
@@ -64,15 +67,38 @@ public static class Host
         return !EngineHost.quitRequested;
     }
 
+    public static void Wire(GameObject button, string tap)
+    {
+        buttons[tap] = button;
+    }
+
     // A tap on a button wired to the method; a button that plays a click sound plays it first.
-    static void Click(string objectName, string method, object value)
+    // A hidden or disabled button can't be tapped.
+    static void Click(string objectName, string method, string arg)
     {
         GameObject target = Find(objectName);
+        GameObject button;
+        if (buttons.TryGetValue(objectName + " " + method + (arg != null ? " " + arg : string.Empty), out button) && button)
+        {
+            string reason = !button.activeInHierarchy ? "hidden" : (Disabled(button) ? "disabled" : null);
+            if (reason != null)
+            {
+                Console.WriteLine(button.name + " can't be tapped: " + reason);
+                return;
+            }
+        }
         if (target.GetComponent<PlaySfxOnClick>() != null)
         {
             target.SendMessage("OnClickEvent");
         }
-        target.SendMessage(method, value);
+        target.SendMessage(method, arg != null ? Parse(arg) : null);
+    }
+
+    static bool Disabled(GameObject go)
+    {
+        Selectable selectable = go.GetComponent<Selectable>();
+        UIButtonSpriteText button = go.GetComponent<UIButtonSpriteText>();
+        return (selectable != null && !selectable.interactable && go.GetComponent<Toggle>() == null) || (button != null && !button.isEnabled);
     }
 
     static GameObject Find(string objectName)
@@ -102,7 +128,7 @@ public static class Host
     }
 
     // The screen: each open window and dialog with its active texts, a line an object; texts of
-    // an object's leaf children (and toggles, as # on and - off) stand on their parent's line.
+    // an object's leaf children (and toggles, as # on and - off; sprites, as [name]) stand on their parent's line.
     public static string Show()
     {
         StringBuilder screen = new StringBuilder();
@@ -160,8 +186,7 @@ public static class Host
         UILabel label = go.GetComponent<UILabel>();
         Toggle toggle = go.GetComponent<Toggle>();
         UITexture texture = go.GetComponent<UITexture>();
-        Selectable selectable = go.GetComponent<Selectable>();
-        UIButtonSpriteText button = go.GetComponent<UIButtonSpriteText>();
+        UISprite sprite = go.GetComponent<UISprite>();
         if (text != null && text.text.Length > 0)
         {
             tokens.Add(text.text);
@@ -178,7 +203,11 @@ public static class Host
         {
             tokens.Add(string.Format("[image {0}x{1}]", texture.material.mainTexture.width, texture.material.mainTexture.height));
         }
-        if ((selectable != null && !selectable.interactable && toggle == null) || (button != null && !button.isEnabled))
+        if (sprite != null && sprite.spriteName.Length > 0)
+        {
+            tokens.Add("[" + sprite.spriteName + "]");
+        }
+        if (Disabled(go))
         {
             tokens.Add("(disabled)");
         }

@@ -59,6 +59,7 @@ public static class MenuScene
         GameObject indicator = new GameObject("Indicator");
         indicator.AddComponent<Toggle>();
         window.indicatorPrefab = EngineHost.Prefab(indicator);
+        Pager(window.buttonPrev, window.buttonNext, WindowLevels.Tag);
         window.levelItems = new LevelItem[15];
         for (int i = 0; i < 15; i++)
         {
@@ -69,11 +70,19 @@ public static class MenuScene
             item.star2 = SceneKit.Label(button.transform, "Star2", "*").gameObject;
             item.star3 = SceneKit.Label(button.transform, "Star3", "*").gameObject;
             window.levelItems[i] = item;
+            Host.Wire(button.gameObject, "WindowLevels OnLevelClick " + (i + 1));
         }
         window.buttonUnlock = SceneKit.Child(t, "ButtonUnlock");
         window.textCost = SceneKit.Label(window.buttonUnlock.transform, "TextCost", string.Empty);
+        Host.Wire(window.buttonUnlock, "WindowLevels OnLevelUnlock");
         window.textStars = SceneKit.Label(t, "TextStars", string.Empty);
         return window;
+    }
+
+    static void Pager(Button prev, Button next, string window)
+    {
+        Host.Wire(prev.gameObject, window + " OnPageIncremented -1");
+        Host.Wire(next.gameObject, window + " OnPageIncremented 1");
     }
 
     static WindowGarage Garage()
@@ -83,6 +92,7 @@ public static class MenuScene
         window.textTitle = SceneKit.Label(t, "TextTitle", string.Empty);
         window.buttonPrev = SceneKit.Button(t, "ButtonPrev", "<");
         window.buttonNext = SceneKit.Button(t, "ButtonNext", ">");
+        Pager(window.buttonPrev, window.buttonNext, WindowGarage.Tag);
         window.imageVehicle = SceneKit.Child(t, "ImageVehicle").AddComponent<Image>();
         window.vehicleSprites = new Sprite[window.vehicles];
         for (int i = 0; i < window.vehicles; i++)
@@ -97,6 +107,8 @@ public static class MenuScene
         window.buttonPurchase = SceneKit.Child(t, "ButtonPurchase");
         window.textCost = SceneKit.Label(window.buttonPurchase.transform, "TextCost", string.Empty);
         window.buttonStart = SceneKit.Button(t, "ButtonStart", "START");
+        Host.Wire(window.buttonPurchase, "WindowGarage OnVehiclePurchase");
+        Host.Wire(window.buttonStart.gameObject, "WindowGarage OnStartClick");
         return window;
     }
 
@@ -115,6 +127,7 @@ public static class MenuScene
         item.toggles = SceneKit.Toggles(t, "Step", item.maxLevel);
         item.contentUpgradable = SceneKit.Child(t, name + "Upgrade");
         item.buttonUpgrade = item.contentUpgradable.AddComponent<Button>();
+        Host.Wire(item.contentUpgradable, name + " OnUpgradeClick");
         item.upgradeText = SceneKit.Label(item.contentUpgradable.transform, "UpgradeCost", string.Empty);
         item.contentMaxedOut = SceneKit.Label(t, "MaxedOut", "MAXED OUT").gameObject;
         return item;

@@ -88,6 +88,8 @@ public class JobTests : GameTest
         Assert.Contains("Level2: 2 (disabled)", Screen);
         Assert.Contains("TextStars: 3 / 45", Screen);
         Assert.Contains("ButtonUnlock: 2,000", Screen);
+        Run("click WindowLevels OnLevelClick 2", "frames 2");
+        Assert.Contains("[WindowLevels]", Screen);
 
         Run("click WindowLevels OnLevelUnlock", "frames 1");
         Assert.Contains("ButtonUnlock: 3,000", Screen);
@@ -109,6 +111,8 @@ public class JobTests : GameTest
             "click WindowGarage OnPageIncremented 1", "frames 1");
         Assert.Contains("TextTitle: Santa Scooter", Screen);
         Assert.Contains("Lock: locked" + Environment.NewLine + "  ButtonPurchase: 35,000", Screen);
+        Run("click WindowGarage OnStartClick", "frames 3");
+        Assert.Equal("Menu", Application.loadedLevelName);
 
         Run("click WindowGarage OnVehiclePurchase", "frames 1");
         Assert.DoesNotContain("Lock: locked", Screen);
@@ -238,7 +242,7 @@ public class JobTests : GameTest
 
         Run("frames 40");
         Assert.Contains("TextTitle: FAILED", Screen);
-        Assert.Contains("ButtonResume: (disabled) RESUME", Screen);
+        Assert.Contains("ButtonResume: (disabled) [Disabled] RESUME", Screen);
         Assert.Contains("[sound] VehicleCrash", Printed);
         Assert.Contains("[play games] achievement ACHIEVEMENT_ID_CRASH_MASTER_1 at", Printed);
         StorageManager.LoadAll();
@@ -360,7 +364,7 @@ public class JobTests : GameTest
 
         Run("send CollisionDetector OnCollisionEnter2D Level", "frames 1");
         Assert.Equal("Disabled", sprite.spriteName);
-        Assert.Contains("ButtonPause: (disabled) II", Screen);
+        Assert.Contains("ButtonPause: (disabled) [Disabled] II", Screen);
     }
 
     // Runs the program itself in the folder (where its saved progress is kept) with the commands.

@@ -101,7 +101,7 @@ public class RewardTests : GameTest
 
         Assert.True(GameManager.levels[nextKey].unlocked);
         Assert.EndsWith(";true", PlayerPrefs.GetString(nextKey, string.Empty));
-        Assert.Equal("ButtonNext: NEXT", Line("ButtonNext"));
+        Assert.Equal("ButtonNext: [Button] NEXT", Line("ButtonNext"));
         Run("click WindowCompleted OnNextClick", "frames 3");
         Assert.Equal("TextLevel: " + nextTitle, Line("TextLevel"));
     }
@@ -118,7 +118,7 @@ public class RewardTests : GameTest
         Assert.Contains("[WindowCompleted]", Screen);
         Assert.True(GameManager.levels["CandyLand315"].reward > 0);
         Assert.False(GameManager.CanLoadNextLevel());
-        Assert.Equal("ButtonNext: (disabled) NEXT", Line("ButtonNext"));
+        Assert.Equal("ButtonNext: (disabled) [Disabled] NEXT", Line("ButtonNext"));
         Assert.Equal(unlocked, CountUnlocked());
     }
 
