@@ -87,9 +87,10 @@ public static class Host
                 return;
             }
         }
-        if (target.GetComponent<PlaySfxOnClick>() != null)
+        GameObject tapped = button && button.GetComponent<PlaySfxOnClick>() != null ? button : target;
+        if (tapped.GetComponent<PlaySfxOnClick>() != null)
         {
-            target.SendMessage("OnClickEvent");
+            tapped.SendMessage("OnClickEvent");
         }
         target.SendMessage(method, arg != null ? Parse(arg) : null);
     }

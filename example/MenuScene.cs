@@ -25,7 +25,7 @@ public static class MenuScene
 
         PromoCodeValidator validator = new GameObject("PromoCodeValidator").AddComponent<PromoCodeValidator>();
         validator.baseUrl = Environment.GetEnvironmentVariable("PROMO_CODE_URL") ?? "http://localhost:8080/promo";
-        validator.secretKey = "offroad-promo-secret";
+        validator.secretKey = Environment.GetEnvironmentVariable("PROMO_SECRET_KEY");
         validator.gameId = 1;
         validator.OnValidationSucceeded += PromoCodeAccepted;
         validator.OnValidationFailed += PromoCodeRefused;
@@ -118,13 +118,12 @@ public static class MenuScene
         UpgradeItem item = SceneKit.Child(parent, name).AddComponent<UpgradeItem>();
         Transform t = item.transform;
         item.upgradeType = type;
-        item.maxLevel = 16;
-        item.upgradeCosts = new int[item.maxLevel];
-        for (int level = 1; level < item.maxLevel; level++)
+        item.upgradeCosts = new int[item.maxLevel + 1];
+        for (int level = 1; level <= item.maxLevel; level++)
         {
             item.upgradeCosts[level] = 1000 * level;
         }
-        item.toggles = SceneKit.Toggles(t, "Step", item.maxLevel);
+        item.toggles = SceneKit.Toggles(t, "Step", item.maxLevel + 1);
         item.contentUpgradable = SceneKit.Child(t, name + "Upgrade");
         item.buttonUpgrade = item.contentUpgradable.AddComponent<Button>();
         Host.Wire(item.contentUpgradable, name + " OnUpgradeClick");

@@ -352,7 +352,7 @@ public class GameManager
             }
 
             string dateStr = www.responseHeaders["DATE"];
-            date = DateTime.Parse(dateStr).ToUniversalTime();
+            date = DateTime.Parse(dateStr, System.Globalization.CultureInfo.InvariantCulture).ToUniversalTime();
         }
         catch (Exception)
         {

@@ -251,7 +251,7 @@ public class Level : MonoBehaviour
             LevelData currentLevelData = GameManager.levels[key];
 
             // time bonus: check for record
-            bool recordPlayedTimeSuccessed = playedTime > currentLevelData.time;
+            bool recordPlayedTimeSuccessed = currentLevelData.time == 0 || playedTime < currentLevelData.time;
             float timeBonus = recordPlayedTimeSuccessed ? 50.0f : 0;
 
             // new record bonus
@@ -551,6 +551,11 @@ public class Level : MonoBehaviour
                 currentSegment = CreateTerrainSegment(characteristic, firstPoint);
             }
         }
+        if (currentSegment != null)
+        {
+            currentSegment.AddPoint(verts[verts.Length - 1] + selfTransform.position);
+            terrainSegments.Add(currentSegment);
+        }
         return terrainSegments;
     }
 
@@ -560,7 +565,7 @@ public class Level : MonoBehaviour
         float distanceFromEdge = terrainMargin * 4;
         ObjectPlacementRule[] betweenHills = betweenHillsRules.ToArray();
 
-        for (int i = 0; i < terrainSegments.Count - 5; i++)
+        for (int i = 0; i < terrainSegments.Count - 4; i++)
         {
 
             var a = terrainSegments[i];
@@ -726,7 +731,7 @@ public class Level : MonoBehaviour
     private void CreateBridge(Vector2 leftAnchor, Vector2 rightAnchor, ObjectPlacementRule rule, Vector2 offset)
     {
         Vector2 pos = leftAnchor + ((rightAnchor - leftAnchor) / 2);
-        float distance = Vector2.Angle(leftAnchor, rightAnchor);
+        float distance = Vector2.Angle(Vector2.right, rightAnchor - leftAnchor);
         float angle = distance * (leftAnchor.y > rightAnchor.y ? -1 : 1);
 
         GameObject o = Instantiate(rule.prefab, pos + new Vector2(0, 1), Quaternion.Euler(new Vector3(0, 0, angle))) as GameObject;

@@ -68,7 +68,7 @@ public class NavigationManager : MonoBehaviour {
         bool forward = !string.IsNullOrEmpty(name);
 
         // invalid navigation
-        if ((forward && !registeredElements.ContainsKey(name)) || (!forward && type == NavigationType.Single)) return;
+        if ((forward && !registeredElements.ContainsKey(name)) || (!forward && !CanGoBack())) return;
 
         try {
             // find hide element

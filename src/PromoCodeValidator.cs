@@ -101,6 +101,7 @@ public class PromoCodeValidator : MonoBehaviour {
             };
         }
 
+        www.Dispose();
         HandleValidationResult(validationResult);
         yield return null;
     }

@@ -83,7 +83,7 @@ public class UpgradeItem : MonoBehaviour {
 			toggles[i].isOn = i <= currentLevel;
 		}
 
-		bool upgradable = currentLevel < (maxLevel - 1);
+		bool upgradable = currentLevel < maxLevel;
 		contentUpgradable.SetActive(upgradable);
 		contentMaxedOut.SetActive(!upgradable);
 

@@ -261,9 +261,9 @@ public class Vehicle : MonoBehaviour {
 		{
 			Vector2 touchPosition = Input.GetTouch(0).position;
 			
-			if (touchPosition.y < Screen.currentResolution.height / 2f)
+			if (touchPosition.y < Screen.height / 2f)
 			{
-				if (touchPosition.x < Screen.currentResolution.width / 2f)
+				if (touchPosition.x < Screen.width / 2f)
 				{
 					horizontal = -1;
 				}

@@ -155,6 +155,7 @@ public class WindowMenu : NavigationElement {
 		yield return www;
 
 		DateTime now = GameManager.SaveCurrentDateTime(www);
+		www.Dispose();
 
 		if (!string.IsNullOrEmpty(GameManager.dailyBonusDate)) {
 			var lastDailyRewardDate = DateTime.Parse(GameManager.dailyBonusDate);

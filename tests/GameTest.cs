@@ -14,6 +14,7 @@ using Xunit;
 // (shown on a first start) closed, and reads what the game printed.
 public abstract class GameTest : IDisposable
 {
+    protected const string PromoSecretKey = "test-promo-secret";
     static bool started;
     readonly TextWriter console = Console.Out;
     protected readonly StringWriter output = new StringWriter();
@@ -28,6 +29,7 @@ public abstract class GameTest : IDisposable
         AndroidInAppPurchaseManager.instance.answerPaid = false;
         EngineHost.quitRequested = false;
         Console.SetOut(output);
+        Environment.SetEnvironmentVariable("PROMO_SECRET_KEY", PromoSecretKey);
         if (started)
         {
             Application.LoadLevel("Menu");

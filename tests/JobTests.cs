@@ -148,6 +148,13 @@ public class JobTests : GameTest
         Run("key Escape", "frames 2");
         Assert.Contains("Tires: # # # # # # # # # # # # # # # # MAXED OUT", Screen);
         Assert.DoesNotContain("- MAXED OUT", Screen);
+
+        VehicleData pickup = GameManager.vehicles["Pickup"];
+        pickup.engineLevel = 14;
+        pickup.suspensionLevel = pickup.controlLevel = 15;
+        StorageManager.SetCoins(15000);
+        Run("click WindowGarage OnPageIncremented 1", "click WindowGarage OnPageIncremented -1", "click Engine OnUpgradeClick", "frames 2");
+        Assert.Contains("[play games] achievement ACHIEVEMENT_ID_TUNING_MASTER unlocked", Printed);
     }
 
     [Fact]
@@ -344,7 +351,7 @@ public class JobTests : GameTest
         int port = FreePort();
         validator.baseUrl = "http://127.0.0.1:" + port + "/";
         string answer = "valid;ABCDEFGHIJ;1;true;500";
-        ServeOnce(port, answer + ";" + Hash(answer, validator.secretKey));
+        ServeOnce(port, answer + ";" + Hash(answer, PromoSecretKey));
         Run("click PromoCodeValidator CheckValidity ABCDEFGHIJ", "frames 2");
 
         Assert.Contains("[promo code] valid: reward 500, premium", Printed);

@@ -19,6 +19,8 @@ public class NavigationTests : GameTest
             AssertOnlyWindow(MenuWindows[i - 1]);
         }
         Assert.False(Navigation().CanGoBack());
+        Run("click WindowMenu GoBack", "frames 2");
+        AssertOnlyWindow("WindowMenu");
     }
 
     [Fact]

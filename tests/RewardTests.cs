@@ -39,9 +39,9 @@ public class RewardTests : GameTest
     }
 
     [Theory]
-    [InlineData(0, 30, true)]
-    [InlineData(30, 0, false)]
-    public void ReplayHasNoNewLevelBonusNorDailyBonusAndATimeBonusOnlyForALongerRun(int firstWait, int secondWait, bool record)
+    [InlineData(30, 0, true)]
+    [InlineData(0, 30, false)]
+    public void ReplayHasNoNewLevelBonusNorDailyBonusAndATimeBonusOnlyForAFasterRun(int firstWait, int secondWait, bool record)
     {
         GameManager.dailyBonus = 2f;
         StartCampaignLevel(1);
@@ -61,7 +61,7 @@ public class RewardTests : GameTest
         Assert.Equal(200, level.reward);
         if (record)
         {
-            Assert.True(level.time > firstTime);
+            Assert.True(level.time < firstTime);
         }
         else
         {

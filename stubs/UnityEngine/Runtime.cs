@@ -102,23 +102,16 @@ namespace UnityEngine
         }
     }
 
-    public struct Resolution
-    {
-        public int width;
-        public int height;
-    }
-
     public static class Screen
     {
-        public static Resolution currentResolution
+        public static int width
         {
-            get
-            {
-                Resolution r = new Resolution();
-                r.width = 1280;
-                r.height = 720;
-                return r;
-            }
+            get { return 1280; }
+        }
+
+        public static int height
+        {
+            get { return 720; }
         }
     }
 
