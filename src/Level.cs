@@ -122,8 +122,8 @@ public class Level : MonoBehaviour
         }
         else
         {
-            VehicleData vehicle = GameManager.vehicles[GameManager.vehicleType.ToString()];
-            float delta = (vehicle.GetScore() / 60f);
+            VehicleData vehicleData = GameManager.vehicles[GameManager.vehicleType.ToString()];
+            float delta = (vehicleData.GetScore() / 60f);
             float amplitude = 3 + (4 * delta);
             int hillsCount = Mathf.RoundToInt(100 - 25 * delta);
             terrainEditor.RndAmplitude = amplitude;
@@ -135,7 +135,7 @@ public class Level : MonoBehaviour
 
         edgeCollider.enabled = true;
 
-        CreateFlag(1000);
+        CreateFlag(levelLength);
 
         if (levelConfig.objectPlacementRules != null)
         {
@@ -240,7 +240,7 @@ public class Level : MonoBehaviour
         // compute reward
         float rewardFromCoins = collectedCoins * 2.0f;
         float rewardFromAchievements = totalBackflips * 20.0f + bigAirTime * 5.0f;
-        float perfectBonus = collectedCoins == 100 ? 50 : 0;
+        float perfectBonus = collectedCoins == coinsToSpawn ? 50 : 0;
 
         int reward = 0;
         int stars = 0;
@@ -292,17 +292,11 @@ public class Level : MonoBehaviour
                 string nextKey;
                 if (GameManager.levelNumber < 15)
                 {
-                    int levelNumber = GameManager.levelNumber + 1;
-                    int typeIndex = (int)GameManager.levelType;
-                    LevelType levelType = (LevelType)typeIndex;
-                    nextKey = levelType.ToString() + levelNumber;
+                    nextKey = GameManager.levelType.ToString() + (GameManager.levelNumber + 1);
                 }
                 else
                 {
-                    int levelNumber = 1;
-                    int typeIndex = (int)GameManager.levelType + 1;
-                    LevelType levelType = (LevelType)typeIndex;
-                    nextKey = levelType.ToString() + levelNumber;
+                    nextKey = (GameManager.levelType + 1).ToString() + "1";
                 }
 
                 LevelData nextLevelData = GameManager.levels[nextKey];
@@ -316,8 +310,8 @@ public class Level : MonoBehaviour
         }
         else
         {
-            VehicleData vehicle = GameManager.vehicles[GameManager.vehicleType.ToString()];
-            int multiplier = vehicle.GetScore() + 1;
+            VehicleData vehicleData = GameManager.vehicles[GameManager.vehicleType.ToString()];
+            int multiplier = vehicleData.GetScore() + 1;
 
             float totalRewards = (rewardFromCoins + rewardFromAchievements + perfectBonus) * multiplier;
 
@@ -612,7 +606,7 @@ public class Level : MonoBehaviour
         float posX = selfTransform.position.x + terrainMargin;
         while (posX < terrainEditor.Width + selfTransform.position.x - terrainMargin)
         {
-            ObjectPlacementRule rnd_rule = undergroundRuleArray[Random.Range(0, undergroundRuleArray.Length - 0)];
+            ObjectPlacementRule rnd_rule = undergroundRuleArray[Random.Range(0, undergroundRuleArray.Length)];
 
             CreateUndergroundObject(posX, rnd_rule);
             posX += Random.Range(objectDensity * rnd_rule.minWidth, objectDensity * rnd_rule.maxWidth);
@@ -626,11 +620,11 @@ public class Level : MonoBehaviour
             float width = segment.GetWidth();
 
             // find all the rules applicable to this segment
-            ObjectPlacementRule[] containedInArray = (from r in surfaceRules
-                                                      where r.CanPlace(segment.terrainCharacteristic) && width > r.minWidth
-                                                      select r).ToArray();
+            ObjectPlacementRule[] applicableRules = (from r in surfaceRules
+                                                     where r.CanPlace(segment.terrainCharacteristic) && width > r.minWidth
+                                                     select r).ToArray();
 
-            if (containedInArray == null || containedInArray.Length == 0)
+            if (applicableRules == null || applicableRules.Length == 0)
             {
                 continue;
             }
@@ -640,7 +634,7 @@ public class Level : MonoBehaviour
             // place an object in the segment
             for (int i = 0; i < newObjectCount; i++)
             {
-                ObjectPlacementRule rnd_rule = containedInArray[Random.Range(0, containedInArray.Length - 0)];
+                ObjectPlacementRule rnd_rule = applicableRules[Random.Range(0, applicableRules.Length)];
                 float posX = Random.Range(segment.GetFirstPoint().x + 1f + (i * objectDensity), segment.GetLastPoint().x - 1f - ((newObjectCount - 1 - i) * objectDensity));
 
                 CreateSurfaceObject(posX, rnd_rule);
@@ -650,7 +644,7 @@ public class Level : MonoBehaviour
 
     private void SpawnCoins()
     {
-        int coinGroupCount = Mathf.RoundToInt((float)(coinsToSpawn / coinsPerGroup));
+        int coinGroupCount = Mathf.RoundToInt(coinsToSpawn / coinsPerGroup);
         float distanceStep = levelLength / (coinGroupCount + 1);
         float distance = 0;
         for (int i = 0; i < coinGroupCount; i++)
@@ -731,8 +725,8 @@ public class Level : MonoBehaviour
     private void CreateBridge(Vector2 leftAnchor, Vector2 rightAnchor, ObjectPlacementRule rule, Vector2 offset)
     {
         Vector2 pos = leftAnchor + ((rightAnchor - leftAnchor) / 2);
-        float distance = Vector2.Angle(Vector2.right, rightAnchor - leftAnchor);
-        float angle = distance * (leftAnchor.y > rightAnchor.y ? -1 : 1);
+        float slopeAngle = Vector2.Angle(Vector2.right, rightAnchor - leftAnchor);
+        float angle = slopeAngle * (leftAnchor.y > rightAnchor.y ? -1 : 1);
 
         GameObject o = Instantiate(rule.prefab, pos + new Vector2(0, 1), Quaternion.Euler(new Vector3(0, 0, angle))) as GameObject;
         o.transform.parent = dynamicObjectContainer;
@@ -783,7 +777,7 @@ public class Level : MonoBehaviour
     {
         Vector3 pos;
         RaycastHit2D hit = Physics2D.Raycast(new Vector2(distance, terrainEditor.Height), -Vector2.up, terrainEditor.Height, layerMaskTerrain);
-        pos = (Vector3)hit.point;
+        pos = hit.point;
 
         // if raycast failed to hit terrain, use terrain end vertex position
         if (Mathf.Approximately(pos.x, 0) && Mathf.Approximately(pos.y, 0))
@@ -792,7 +786,7 @@ public class Level : MonoBehaviour
 
             foreach (Vector3 v in verts)
             {
-                if (v.y > 0 && Mathf.Approximately(v.x, 1000))
+                if (v.y > 0 && Mathf.Approximately(v.x, distance))
                 {
                     pos = v;
                     break;

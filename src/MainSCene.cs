@@ -139,7 +139,7 @@ public class WindowPlaying : NavigationElement
         transformRPMNeedle.eulerAngles = new Vector3(0.0f, 0.0f, 150.0f - (300.0f * rpm));
         animBreakPedal.SetFloat("Horizontal", movement);
         animGasPedal.SetFloat("Horizontal", movement);
-        float progressPercent = (vehicle.GetDistance() / 1000.0f);
+        float progressPercent = (vehicle.GetDistance() / level.levelLength);
         sliderProgress.sliderValue = progressPercent;
         textProgress.text = string.Format("{0}%", Mathf.RoundToInt(progressPercent * 100.0f));
         textTime.text = GameHelper.FormatTime(Mathf.RoundToInt(Time.time - level.GetStartTime()));

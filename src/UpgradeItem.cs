@@ -52,7 +52,7 @@ public class UpgradeItem : MonoBehaviour {
 				break;
 			}
 
-			if (vehicle.engineLevel == 15 && vehicle.suspensionLevel == 15 && vehicle.tiresLevel == 15 && vehicle.controlLevel == 15) {
+			if (vehicle.engineLevel == maxLevel && vehicle.suspensionLevel == maxLevel && vehicle.tiresLevel == maxLevel && vehicle.controlLevel == maxLevel) {
 				GPGameServiceManager.ReportAchievement(GameManager.achievementTuningMaster);
 			}
 
