@@ -26,7 +26,7 @@ public class WindowDailyBonus : NavigationElement {
 			dayTexts[i].text = d == day ? "Today" : string.Format("Day {0}", d);
 		}
 
-		imageOverlay.localScale = new Vector3(1f-0.2f*(float)day, imageOverlay.localScale.y, imageOverlay.localScale.z);
+		imageOverlay.localScale = new Vector3(1f-0.2f*day, imageOverlay.localScale.y, imageOverlay.localScale.z);
 	}
 
 	public override void OnNavigatedFrom() {

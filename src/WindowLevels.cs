@@ -27,13 +27,13 @@ public class WindowLevels : NavigationElement {
 		// Create page indicators
 		if (indicators == null) {
 			indicators = new Toggle[levelPacks];
-			Transform transform = pager.transform;
+			Transform pagerTransform = pager.transform;
 			float spacing = 20f;
-			float x = transform.position.x - (levelPacks - 1) * spacing * 0.5f;
+			float x = pagerTransform.position.x - (levelPacks - 1) * spacing * 0.5f;
 			for (int i = 0; i < levelPacks; i++) {
-				var pos = new Vector3(x + i * spacing, transform.position.y, 0);
+				var pos = new Vector3(x + i * spacing, pagerTransform.position.y, 0);
 				var obj = Instantiate(indicatorPrefab, pos, Quaternion.identity) as GameObject;
-				obj.transform.SetParent(transform);
+				obj.transform.SetParent(pagerTransform);
 
 				Toggle toggle = obj.GetComponent<Toggle>();
 				toggle.group = pager;
@@ -96,12 +96,12 @@ public class WindowLevels : NavigationElement {
 			string key = ((LevelType) levelIndex).ToString() + (i + 1);
 			LevelData level = GameManager.levels[key];
 
-			int s = level.GetStars(level.reward);
-			bool u = level.unlocked;
-			levelItems[i].Initialize(s, u);
+			int levelStars = level.GetStars(level.reward);
+			bool unlocked = level.unlocked;
+			levelItems[i].Initialize(levelStars, unlocked);
 
-			if (u) {
-				stars += s;
+			if (unlocked) {
+				stars += levelStars;
 			}
 			else if (firstUnlockable == null) {
 				firstUnlockable = level;
