@@ -4,11 +4,11 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// One test for each job of DESIGN.md §7, each from the main menu of a clean start.
-public class JobTests : GameTest
+// One test for each feature of the game, each from the main menu of a clean start.
+public class FeatureTests : GameTest
 {
     [Fact]
-    public void Job01_StartLoadsSavedProgressStartsServicesAndShowsTheMenuWithCoins()
+    public void StartLoadsSavedProgressStartsServicesAndShowsTheMenuWithCoins()
     {
         string folder = Path.Combine(Path.GetTempPath(), "offroad-start-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(folder);
@@ -23,7 +23,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job02_DailyBonusContinuesTheStreakNextDayAndTheStarterPackIsOfferedLaterThatDay()
+    public void DailyBonusContinuesTheStreakNextDayAndTheStarterPackIsOfferedLaterThatDay()
     {
         StorageManager.SetDailyBonusDate(DateTime.UtcNow.AddDays(-1).ToString());
         StorageManager.SetDailyBonusDays(1);
@@ -43,7 +43,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job03_EscapeClosesTheDialogThenGoesBackThenAsksToQuitWithAPromotionBanner()
+    public void EscapeClosesTheDialogThenGoesBackThenAsksToQuitWithAPromotionBanner()
     {
         Run("click WindowMenu OnTwitterClick", "frames 2", "click WindowMenu OnPlayClick", "frames 2");
         Assert.Contains("[WindowInformation]", Screen);
@@ -64,7 +64,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job04_CampaignLeadsToTheLevelsAndQuickMatchToTheGarageAndARandomPack()
+    public void CampaignLeadsToTheLevelsAndQuickMatchToTheGarageAndARandomPack()
     {
         Run("click WindowMenu OnPlayClick", "frames 2", "click WindowGameModes OnCampaignClick", "frames 2");
         Assert.Equal(GameMode.Campaign, GameManager.gameMode);
@@ -79,7 +79,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job05_LevelSelectShowsStarsAndLocksAndUnlocksForCoinsOrSendsToTheShop()
+    public void LevelSelectShowsStarsAndLocksAndUnlocksForCoinsOrSendsToTheShop()
     {
         PlayerPrefs.SetString("Hills1", "305;20;true");
         StorageManager.LoadAll();
@@ -104,7 +104,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job06_GarageSellsTheNextVehicleForCoinsSendsToTheShopWhenShortAndStartsTheLevel()
+    public void GarageSellsTheNextVehicleForCoinsSendsToTheShopWhenShortAndStartsTheLevel()
     {
         StorageManager.SetCoins(40000);
         Run("click WindowMenu OnPlayClick", "frames 2", "click WindowGameModes OnQuickMatchClick", "frames 2",
@@ -129,7 +129,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job07_UpgradesOfTheFourKindsCostCoinsUnlockStepsAndEndMaxedOut()
+    public void UpgradesOfTheFourKindsCostCoinsUnlockStepsAndEndMaxedOut()
     {
         Run("click WindowMenu OnPlayClick", "frames 2", "click WindowGameModes OnQuickMatchClick", "frames 2");
         Assert.Contains("EngineUpgrade: 1,000", Screen);
@@ -158,7 +158,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job08_CampaignLevelIsBuiltFromItsGeneratorWithCoinsObjectsFlagVehicleAndCamera()
+    public void CampaignLevelIsBuiltFromItsGeneratorWithCoinsObjectsFlagVehicleAndCamera()
     {
         StartCampaignLevel(1);
         Vector2[] points = GameObject.Find("Level").GetComponent<EdgeCollider2D>().points;
@@ -177,7 +177,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job09_DrivingRaisesTheMotorFlipsInTheAirCountsBigAirAndCollectsCoins()
+    public void DrivingRaisesTheMotorFlipsInTheAirCountsBigAirAndCollectsCoins()
     {
         StartCampaignLevel(1);
         Vehicle vehicle = GameObject.Find("VehiclePickup(Clone)").GetComponent<Vehicle>();
@@ -198,7 +198,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job10_PauseResumeRestartAndBackToTheMenu()
+    public void PauseResumeRestartAndBackToTheMenu()
     {
         StartCampaignLevel(1);
         Run("key Escape", "frames 1");
@@ -219,7 +219,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job11_ReachingTheFlagRewardsSavesTheRecordUnlocksTheNextLevelAndAsksForARating()
+    public void ReachingTheFlagRewardsSavesTheRecordUnlocksTheNextLevelAndAsksForARating()
     {
         StartCampaignLevel(1);
         Run("send Coin(Clone) OnTriggerEnter2D VehiclePickup(Clone)");
@@ -241,7 +241,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job12_CrashShowsTheFailedWindowAfterThreeSecondsAndSavesTotals()
+    public void CrashShowsTheFailedWindowAfterThreeSecondsAndSavesTotals()
     {
         StartCampaignLevel(1);
         Run("frames 60", "move VehiclePickup(Clone) 300 40", "send CollisionDetector OnCollisionEnter2D Level", "frames 60");
@@ -258,7 +258,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job13_ShopListsProductsAnUnpaidPurchaseFailsAndAPaidCoinPackGrantsItsCoins()
+    public void ShopListsProductsAnUnpaidPurchaseFailsAndAPaidCoinPackGrantsItsCoins()
     {
         Run("click WindowMenu OnShopClick", "frames 2");
         Assert.Contains("DurableRemoveAds: Remove Ads Blocks banner ads $0.99 BUY", Screen);
@@ -278,7 +278,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job14_SettingsChangeAndSaveTheSfxAndMusicVolumes()
+    public void SettingsChangeAndSaveTheSfxAndMusicVolumes()
     {
         Run("click WindowMenu OnSettingsClick", "frames 2");
         Assert.Contains("SfxVolume: # # # # #", Screen);
@@ -295,7 +295,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job15_FacebookAndRateRewardOnceAndShareAndMoreGamesOpenTheirLinks()
+    public void FacebookAndRateRewardOnceAndShareAndMoreGamesOpenTheirLinks()
     {
         Run("click WindowMenu OnFacebookClick", "frames 2");
         Assert.Contains("Description: Successfully added 5,000 coins.", Screen);
@@ -313,7 +313,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job16_GooglePlayLeaderboardsAndAchievementsOpenFromTheMenu()
+    public void GooglePlayLeaderboardsAndAchievementsOpenFromTheMenu()
     {
         Run("click WindowMenu OnLeaderboardsClick", "click WindowMenu OnAchievementsClick");
         Assert.Contains("[play games] leaderboards: ", Printed);
@@ -323,7 +323,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job17_BannersShowPerWindowInterstitialsFallBackAndRemoveAdsStopsBanners()
+    public void BannersShowPerWindowInterstitialsFallBackAndRemoveAdsStopsBanners()
     {
         Run("click WindowMenu OnPlayClick", "frames 2");
         Assert.Contains("[ads] banner shown at LowerRight", Printed);
@@ -345,7 +345,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job18_PromoCodeAnswerSignedByTheServerGivesItsReward()
+    public void PromoCodeAnswerSignedByTheServerGivesItsReward()
     {
         PromoCodeValidator validator = GameObject.Find("PromoCodeValidator").GetComponent<PromoCodeValidator>();
         int port = FreePort();
@@ -358,7 +358,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job19_SpriteTextButtonShowsNormalHoverPressedAndDisabledSprites()
+    public void SpriteTextButtonShowsNormalHoverPressedAndDisabledSprites()
     {
         StartCampaignLevel(1);
         UISprite sprite = GameObject.Find("ButtonPause").GetComponent<UIButtonSpriteText>().sprite;
