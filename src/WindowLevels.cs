@@ -97,10 +97,9 @@ public class WindowLevels : NavigationElement {
 			LevelData level = GameManager.levels[key];
 
 			int levelStars = level.GetStars(level.reward);
-			bool unlocked = level.unlocked;
-			levelItems[i].Initialize(levelStars, unlocked);
+			levelItems[i].Initialize(levelStars, level.unlocked);
 
-			if (unlocked) {
+			if (level.unlocked) {
 				stars += levelStars;
 			}
 			else if (firstUnlockable == null) {
